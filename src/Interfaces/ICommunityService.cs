@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+using TorroNo.Models;
+using TorroNo.Requests;
+using TorroNo.Responses;
+
+namespace TorroNo.Interfaces
+{
+    public interface ICommunityService
+    {
+        Task<GetResponse> GetCommunity();
+
+    }
+}

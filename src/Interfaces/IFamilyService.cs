@@ -1,0 +1,12 @@
+using TorroNo.Models;
+using TorroNo.Requests;
+using TorroNo.Responses;
+using System.Threading.Tasks;
+
+namespace TorroNo.Interfaces
+{
+    public interface IFamilyService
+    {
+	    Task<GetResponse> GetFamily();
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace TorroNo.Requests
+{
+    public class EMobilityRequest
+    {
+        public int EMobilityId {get; set;}
+
+        public int EMobilityName {get; set;}
+
+        public int RentPrice {get; set;}
+
+        public bool Rent {get; set;}
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace TorroNo.Requests
+{
+    public class EducationRequest
+    {
+        public int EducationId { get; set;}
+    }
+}

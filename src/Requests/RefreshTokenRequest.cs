@@ -1,0 +1,8 @@
+namespace TorroNo.Requests
+{
+    public class RefreshTokenRequest
+    {
+        public int UserId { get; set; }
+        public string? RefreshToken { get; set; }
+    }
+}

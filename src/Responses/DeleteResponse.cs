@@ -1,0 +1,7 @@
+namespace TorroNo.Responses
+{
+    public class DeleteResponse
+    {
+        public DeleteResponse() {}
+    }
+}

@@ -1,0 +1,6 @@
+namespace TorroNo.Responses {
+    public class HouseResponse {
+        public int HouseId { get; set; }
+        public string? HouseName { get; set; }
+    }
+}

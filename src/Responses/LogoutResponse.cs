@@ -1,0 +1,9 @@
+namespace TorroNo.Responses
+{
+    public class LogoutResponse : BaseResponse
+    {
+        public LogoutResponse() {
+            
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using TorroNo.Models;
+
+namespace TorroNo.Responses
+{
+    public class PostUserAppliancesResponse : BaseResponse
+    {
+        public UserAppliance? UserAppliance { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using TorroNo.Models;
+
+namespace TorroNo.Responses
+{
+    public class SignUpResponse : BaseResponse
+    {
+        public string? Username { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TorroNo.Responses
+{
+    public class TokenResponse : BaseResponse
+    {
+        public string? AccessToken { get; set; }
+        public string? RefreshToken { get; set; }
+    }
+}

@@ -1,0 +1,64 @@
+using TorroNo.Data;
+using TorroNo.Interfaces;
+using TorroNo.Models;
+using TorroNo.Requests;
+using TorroNo.Responses;
+using Microsoft.EntityFrameworkCore;
+using System.Security.Cryptography;
+
+namespace TorroNo.Services
+{
+    public class UserEMobilityService : IUserEMobilityService
+    {
+        private readonly DataContext dataContext;
+        
+        public UserEMobilityService(DataContext dataContext) {
+            this.dataContext = dataContext;
+        }
+
+        public async Task<PostResponse> CreateUserEMobility(EMobilityRequest request, int userId)
+        {
+            FenmebexUser? user = await dataContext.FenmebexUsers.FindAsync(userId);   
+            if (user == null) {
+                return new PostResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
+            }
+
+            EMobility? eMobilityAttr = await dataContext.EMobilities.FindAsync(request.EMobilityId);
+            if (eMobilityAttr == null) {
+                return new PostResponse { Success = false, Error = "EMobility not found", ErrorCode = "T04" };
+            }
+
+            Dashboard? dashAttr = await dataContext.Dashboards.Where(d => d.userId == userId).FirstAsync();   
+            if (dashAttr == null) {
+                return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
+            }
+
+            List<UserEMobility> useedAttr = await dataContext.UserEMobilites.Where(u => u.userId == userId).ToListAsync();
+
+            if (useedAttr != null) {
+                foreach (UserEMobility attr in useedAttr) {
+                    if (attr.EMobilityId == request.EMobilityId) {
+                        return new PostResponse { Success = false, Error = "UserEMobility already exists for this user", ErrorCode = "T56" };
+                    }
+                }
+            }
+
+            string eMobilityName = eMobilityAttr.EMobilityName;
+            int rentPrice = eMobilityAttr.RentPrice;
+
+
+            var userEMobility = new UserEMobility {
+                userId = userId, 
+                EMobilityName = eMobilityName,
+                RentPrice = rentPrice,
+                Rent = request.Rent,
+                EMobilityId = request.EMobilityId
+            };
+
+            await dataContext.AddAsync(userEMobility);
+            await dataContext.SaveChangesAsync();
+
+            return new PostResponse {Success = true};
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using TorroNo.Data;
+using TorroNo.Interfaces;
+using TorroNo.Models;
+using TorroNo.Requests;
+using TorroNo.Responses;
+using Microsoft.EntityFrameworkCore;
+using System.Security.Cryptography;
+
+namespace TorroNo.Services
+{
+    public class UserEducationService : IUserEducationService
+    {
+        private readonly DataContext dataContext;
+        
+        public UserEducationService(DataContext dataContext) {
+            this.dataContext = dataContext;
+        }
+
+        public async Task<PostResponse> CreateUserEducation(EducationRequest request, int userId)
+        {
+            FenmebexUser? user = await dataContext.FenmebexUsers.FindAsync(userId);   
+            if (user == null) {
+                return new PostResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
+            }
+
+            Education? educationAttr = await dataContext.Educations.FindAsync(request.EducationId);
+            if (educationAttr == null) {
+                return new PostResponse { Success = false, Error = "Education not found", ErrorCode = "T04" };
+            }
+
+            Dashboard? dashAttr = await dataContext.Dashboards.Where(d => d.userId == userId).FirstAsync();   
+            if (dashAttr == null) {
+                return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
+            }
+
+            List<UserEducation> useedAttr = await dataContext.UserEducations.Where(u => u.userId == userId).ToListAsync();
+
+            if (useedAttr != null) {
+                foreach (UserEducation attr in useedAttr) {
+                    if (attr.EducationId == request.EducationId) {
+                        return new PostResponse { Success = false, Error = "UserEducation already exists for this user", ErrorCode = "T56" };
+                    }
+                }
+            }
+
+            string educationName = educationAttr.EducationName;
+            int educationCredits = educationAttr.EducationCredits;
+
+            var userEducation = new UserEducation {
+                userId = userId, 
+                EducationName = educationName,
+                EducationCredits = educationCredits,
+                EducationId = request.EducationId
+            };
+
+            await dataContext.AddAsync(userEducation);
+            await dataContext.SaveChangesAsync();
+
+            return new PostResponse {Success = true};
+        }
+    }
+}

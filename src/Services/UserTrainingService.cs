@@ -1,0 +1,62 @@
+using TorroNo.Data;
+using TorroNo.Interfaces;
+using TorroNo.Models;
+using TorroNo.Requests;
+using TorroNo.Responses;
+using Microsoft.EntityFrameworkCore;
+using System.Security.Cryptography;
+
+namespace TorroNo.Services
+{
+    public class UserTrainingService : IUserTrainingService
+    {
+        private readonly DataContext dataContext;
+        
+        public UserTrainingService(DataContext dataContext) {
+            this.dataContext = dataContext;
+        }
+
+        public async Task<PostResponse> CreateUserTraining(TrainingRequest request, int userId)
+        {
+            FenmebexUser? user = await dataContext.FenmebexUsers.FindAsync(userId);   
+            if (user == null) {
+                return new PostResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
+            }
+
+            Training? trainingAttr = await dataContext.Trainings.FindAsync(request.TrainingId);
+            if (trainingAttr == null) {
+                return new PostResponse { Success = false, Error = "Training not found", ErrorCode = "T04" };
+            }
+
+            Dashboard? dashAttr = await dataContext.Dashboards.Where(d => d.userId == userId).FirstAsync();   
+            if (dashAttr == null) {
+                return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
+            }
+
+            List<UserTraining> useedAttr = await dataContext.UserTrainings.Where(u => u.userId == userId).ToListAsync();
+
+            if (useedAttr != null) {
+                foreach (UserTraining attr in useedAttr) {
+                    if (attr.TrainingId == request.TrainingId) {
+                        return new PostResponse { Success = false, Error = "UserTraining already exists for this user", ErrorCode = "T56" };
+                    }
+                }
+            }
+
+            string trainingName = trainingAttr.TrainingName;
+            int trainingCredits = trainingAttr.TrainingCredits;
+
+            var userTraining = new UserTraining {
+                userId = userId, 
+                TrainingName = trainingName,
+                TrainingCredits = trainingCredits,
+                TrainingId = request.TrainingId
+            };
+
+            await dataContext.AddAsync(userTraining);
+            await dataContext.SaveChangesAsync();
+
+            return new PostResponse {Success = true};
+        }
+    }
+}
