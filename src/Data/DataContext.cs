@@ -113,9 +113,8 @@ namespace TorroNo.Data
 
             modelBuilder.Entity<RefreshToken>(entity =>
             {
-                // smalldatetime keeps minute precision, so seconds in ExpiryDate are rounded on
-                // save.
-                entity.Property(e => e.ExpiryDate).HasColumnType("smalldatetime");
+                // datetime keeps whole seconds; MariaDB has no smalldatetime.
+                entity.Property(e => e.ExpiryDate).HasColumnType("datetime");
 
                 // IsRequired makes the column NOT NULL; values longer than 1000 characters are
                 // rejected by the column size.
@@ -128,7 +127,7 @@ namespace TorroNo.Data
                     .HasMaxLength(1000);
 
                 entity.Property(e => e.Ts)
-                    .HasColumnType("smalldatetime")
+                    .HasColumnType("datetime")
                     .HasColumnName("TS");
 
                 // ClientSetNull nulls userId only on tokens the context is tracking; the database

@@ -125,7 +125,7 @@ namespace TorroNo.Services
                     TokenSalt = Convert.ToBase64String(salt)
                 };
 
-                await dataContext.RefreshToken.AddAsync(refreshToken);
+                await dataContext.RefreshTokens.AddAsync(refreshToken);
                 await dataContext.SaveChangesAsync();
 
                 return refreshTokenValue;

@@ -33,7 +33,7 @@ namespace TorroNo.Services {
             {
                 if(request.NewFam == false)
                 {
-                    Family? family = await dataContext.Families.Where(f => f.FamilyId == request.familyId).FirstOrDefaultAsync();
+                    Family? family = await dataContext.Family.Where(f => f.FamilyId == request.familyId).FirstOrDefaultAsync();
                     if (family == null) {
                         return new SignUpResponse { Success = false, Error = "Family Does Not Exist", ErrorCode = "T06" };
                     }
@@ -45,7 +45,7 @@ namespace TorroNo.Services {
                     {
                         FamilyName = request.FamilyName
                     };
-                    await dataContext.Families.AddAsync(Family);
+                    await dataContext.Family.AddAsync(Family);
                     await dataContext.SaveChangesAsync();
                     FamilyId = Family.FamilyId;
                     UserFamily UserFamily = new ()
@@ -55,7 +55,7 @@ namespace TorroNo.Services {
                         Member2 = request.Member2,
                         userId = request.HouseId
                     };
-                    await dataContext.UserFamilies.AddAsync(UserFamily);
+                    await dataContext.UserFamily.AddAsync(UserFamily);
                     await dataContext.SaveChangesAsync();
 
                 }
@@ -67,7 +67,7 @@ namespace TorroNo.Services {
             {
                 if(request.NewHouse == false)
                 {
-                    House? house = await dataContext.Houses.Where(h => h.HouseId == request.HouseId).FirstOrDefaultAsync();
+                    House? house = await dataContext.House.Where(h => h.HouseId == request.HouseId).FirstOrDefaultAsync();
                     if (house == null) {
                         return new SignUpResponse { Success = false, Error = "House Does Not Exist", ErrorCode = "T07" };
                     }
@@ -79,7 +79,7 @@ namespace TorroNo.Services {
                     {
                         HouseName = request.HouseName
                     };
-                    await dataContext.Houses.AddAsync(House);
+                    await dataContext.House.AddAsync(House);
                     await dataContext.SaveChangesAsync();
                     HouseId = House.HouseId;
                 }
@@ -92,7 +92,7 @@ namespace TorroNo.Services {
             {
                 if(request.NewCom == false)
                 {
-                    Community? community = await dataContext.Communities.Where(c => c.CommunityId == request.CommunityId).FirstOrDefaultAsync();
+                    Community? community = await dataContext.Community.Where(c => c.CommunityId == request.CommunityId).FirstOrDefaultAsync();
                     if (community == null) {
                         return new SignUpResponse { Success = false, Error = "Community Does Not Exist", ErrorCode = "T08" };
                     }
@@ -106,7 +106,7 @@ namespace TorroNo.Services {
                         CommunityUsername = request.CommunityUsername,
                         CommunityPassword = request.CommunityPassword
                     };
-                    await dataContext.Communities.AddAsync(Community);
+                    await dataContext.Community.AddAsync(Community);
                     await dataContext.SaveChangesAsync();
                     CommunityId = Community.CommunityId;
                 }
@@ -146,7 +146,7 @@ namespace TorroNo.Services {
                 userId = userId,
                 Username = request.Username
             };
-            await dataContext.Dashboards.AddAsync(dash);
+            await dataContext.Dashboard.AddAsync(dash);
             await dataContext.SaveChangesAsync();
 
             Wallet wallet = new()
@@ -201,7 +201,7 @@ namespace TorroNo.Services {
                 refreshTokenHash = Convert.ToBase64String(hashedBytes);
             }
             
-            RefreshToken? currentRefreshToken = await dataContext.RefreshToken.FirstOrDefaultAsync(r => r.TokenHash == refreshTokenHash);
+            RefreshToken? currentRefreshToken = await dataContext.RefreshTokens.FirstOrDefaultAsync(r => r.TokenHash == refreshTokenHash);
 
             if (currentRefreshToken == null || refreshToken == null) {
                 return new ValidateRefreshTokenResponse { 
@@ -239,8 +239,8 @@ namespace TorroNo.Services {
                 };
             }
 
-            var tokens = dataContext.RefreshToken.Where(t => t.userId == userId);
-            dataContext.RefreshToken.RemoveRange(tokens);
+            var tokens = dataContext.RefreshTokens.Where(t => t.userId == userId);
+            dataContext.RefreshTokens.RemoveRange(tokens);
             await dataContext.SaveChangesAsync();
 
             return new LogoutResponse { 

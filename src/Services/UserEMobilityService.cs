@@ -23,17 +23,17 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
             }
 
-            EMobility? eMobilityAttr = await dataContext.EMobilities.FindAsync(request.EMobilityId);
+            EMobility? eMobilityAttr = await dataContext.EMobility.FindAsync(request.EMobilityId);
             if (eMobilityAttr == null) {
                 return new PostResponse { Success = false, Error = "EMobility not found", ErrorCode = "T04" };
             }
 
-            Dashboard? dashAttr = await dataContext.Dashboards.Where(d => d.userId == userId).FirstAsync();   
+            Dashboard? dashAttr = await dataContext.Dashboard.Where(d => d.userId == userId).FirstAsync();   
             if (dashAttr == null) {
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }
 
-            List<UserEMobility> useedAttr = await dataContext.UserEMobilites.Where(u => u.userId == userId).ToListAsync();
+            List<UserEMobility> useedAttr = await dataContext.UserEMobility.Where(u => u.userId == userId).ToListAsync();
 
             if (useedAttr != null) {
                 foreach (UserEMobility attr in useedAttr) {

@@ -23,17 +23,17 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
             }
 
-            Education? educationAttr = await dataContext.Educations.FindAsync(request.EducationId);
+            Education? educationAttr = await dataContext.Education.FindAsync(request.EducationId);
             if (educationAttr == null) {
                 return new PostResponse { Success = false, Error = "Education not found", ErrorCode = "T04" };
             }
 
-            Dashboard? dashAttr = await dataContext.Dashboards.Where(d => d.userId == userId).FirstAsync();   
+            Dashboard? dashAttr = await dataContext.Dashboard.Where(d => d.userId == userId).FirstAsync();   
             if (dashAttr == null) {
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }
 
-            List<UserEducation> useedAttr = await dataContext.UserEducations.Where(u => u.userId == userId).ToListAsync();
+            List<UserEducation> useedAttr = await dataContext.UserEducation.Where(u => u.userId == userId).ToListAsync();
 
             if (useedAttr != null) {
                 foreach (UserEducation attr in useedAttr) {

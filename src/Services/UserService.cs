@@ -178,14 +178,21 @@ namespace TorroNo.Services
                 {
                     if(newfam == true)
                     {
-                        newuser.FamilyId = signupRequest.familyId;
+                        //Create new Family
+                        Family newFamily = new Family
+                        {
+                            FamilyName = signupRequest.FamilyName
+                        };
+                        await dataContext.Family.AddAsync(newFamily);
+                        await dataContext.SaveChangesAsync();
+                        newuser.FamilyId = newFamily.FamilyId;
                         //Family information
                         UserFamily userFamily = new UserFamily
                         {
                             Member1 = signupRequest.Member1,
                             Member2 = signupRequest.Member2,
                             userId = newuser.userId,
-                            FamilyId = signupRequest.familyId
+                            FamilyId = newFamily.FamilyId
                         };
                         await dataContext.UserFamily.AddAsync(userFamily);
                         await dataContext.SaveChangesAsync();

@@ -23,17 +23,17 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
             }
 
-            Training? trainingAttr = await dataContext.Trainings.FindAsync(request.TrainingId);
+            Training? trainingAttr = await dataContext.Training.FindAsync(request.TrainingId);
             if (trainingAttr == null) {
                 return new PostResponse { Success = false, Error = "Training not found", ErrorCode = "T04" };
             }
 
-            Dashboard? dashAttr = await dataContext.Dashboards.Where(d => d.userId == userId).FirstAsync();   
+            Dashboard? dashAttr = await dataContext.Dashboard.Where(d => d.userId == userId).FirstAsync();   
             if (dashAttr == null) {
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }
 
-            List<UserTraining> useedAttr = await dataContext.UserTrainings.Where(u => u.userId == userId).ToListAsync();
+            List<UserTraining> useedAttr = await dataContext.UserTraining.Where(u => u.userId == userId).ToListAsync();
 
             if (useedAttr != null) {
                 foreach (UserTraining attr in useedAttr) {
