@@ -17,6 +17,8 @@ builder.Services.AddScoped<IDashboardService, DashboardService>();
 builder.Services.AddScoped<ITrainingService, TrainingService>();
 builder.Services.AddScoped<IUserAppliancesService, UserAppliancesService>();
 builder.Services.AddScoped<IWalletService, WalletService>();
+builder.Services.AddScoped<IEducationService, EducationService>();
+builder.Services.AddScoped<IEMobilityInterface, EMobilityService>();
 
 // Accepts the tokens that TokenHelper issues
 builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
