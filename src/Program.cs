@@ -19,6 +19,9 @@ builder.Services.AddScoped<IUserAppliancesService, UserAppliancesService>();
 builder.Services.AddScoped<IWalletService, WalletService>();
 builder.Services.AddScoped<IEducationService, EducationService>();
 builder.Services.AddScoped<IEMobilityInterface, EMobilityService>();
+builder.Services.AddScoped<ICommunityService, CommunityService>();
+builder.Services.AddScoped<IFamilyService, FamilyService>();
+builder.Services.AddScoped<IHouseService, HouseService>();
 
 // Accepts the tokens that TokenHelper issues
 builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
