@@ -25,7 +25,7 @@ namespace TorroNo.Controllers
         [HttpGet("{username}")]
         public async Task<ActionResult<FenmebexUser>> GetFenmebexUser(string username)
         {
-            var dbUser = await _context.FenmebexUsers.FindAsync(username);
+            var dbUser = await _context.FenmebexUsers.FirstOrDefaultAsync(u => u.Username == username);
             if (dbUser == null)
                 return BadRequest("User Not Found.");
 

@@ -130,12 +130,11 @@ namespace TorroNo.Data
                     .HasColumnType("datetime")
                     .HasColumnName("TS");
 
-                // ClientSetNull nulls userId only on tokens the context is tracking; the database
-                // constraint does not cascade, so deleting a user with untracked token rows fails.
+                // Cascade lets the database delete a user's tokens with the user.
                 entity.HasOne(d => d.FenmebexUser)
                     .WithMany(p => p.RefreshTokens)
                     .HasForeignKey(d => d.userId)
-                    .OnDelete(DeleteBehavior.ClientSetNull)
+                    .OnDelete(DeleteBehavior.Cascade)
                     .HasConstraintName("FK_RefreshToken_User");
 
                 // The table name is singular while the DbSet is plural, so raw SQL must use
