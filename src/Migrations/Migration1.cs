@@ -98,7 +98,7 @@ namespace TorroNo.Migrations
                 columns: table => new
                 {
                     Local_Number = table.Column<uint>(type: "int unsigned", nullable: false)
-                        .Annotation("MySql:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn)
+                        .Annotation("MySQL:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn)
                 },
                 constraints: table =>
                 {
@@ -169,7 +169,7 @@ namespace TorroNo.Migrations
                 columns: table => new
                 {
                     WorkerId = table.Column<uint>(type: "int unsigned", nullable: false)
-                        .Annotation("MySql:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
+                        .Annotation("MySQL:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
                     FirstName = table.Column<string>(type: "varchar(255)", nullable: false)
                         .Annotation("MySql:CharSet", "utf8mb4"),
                     LastName = table.Column<string>(type: "varchar(255)", nullable: false)
@@ -225,7 +225,7 @@ namespace TorroNo.Migrations
                 columns: table => new
                 {
                     ApartmentBuildingId = table.Column<uint>(type: "int unsigned", nullable: false)
-                        .Annotation("MySql:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
+                        .Annotation("MySQL:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
                     House_Number = table.Column<uint>(type: "int unsigned", nullable: false),
                     Accounting_Period = table.Column<string>(type: "varchar(255)", nullable: false)
                         .Annotation("MySql:CharSet", "utf8mb4"),
@@ -346,7 +346,7 @@ namespace TorroNo.Migrations
                 columns: table => new
                 {
                     ApartmentId = table.Column<uint>(type: "int unsigned", nullable: false)
-                        .Annotation("MySql:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
+                        .Annotation("MySQL:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
                     Id_House = table.Column<uint>(type: "int unsigned", nullable: false),
                     Accounting_Period = table.Column<string>(type: "varchar(255)", nullable: false)
                         .Annotation("MySql:CharSet", "utf8mb4"),
@@ -398,7 +398,7 @@ namespace TorroNo.Migrations
                 columns: table => new
                 {
                     ApartmentId = table.Column<uint>(type: "int unsigned", nullable: false)
-                        .Annotation("MySql:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
+                        .Annotation("MySQL:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
                     Id_House = table.Column<uint>(type: "int unsigned", nullable: false),
                     Accounting_Period = table.Column<string>(type: "varchar(255)", nullable: false)
                         .Annotation("MySql:CharSet", "utf8mb4"),
@@ -452,7 +452,7 @@ namespace TorroNo.Migrations
                 columns: table => new
                 {
                     HouseId = table.Column<uint>(type: "int unsigned", nullable: false)
-                        .Annotation("MySql:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
+                        .Annotation("MySQL:ValueGenerationStrategy", MySQLValueGenerationStrategy.IdentityColumn),
                     House_Number = table.Column<uint>(type: "int unsigned", nullable: false),
                     Accounting_Period = table.Column<string>(type: "varchar(255)", nullable: false)
                         .Annotation("MySql:CharSet", "utf8mb4"),
@@ -807,6 +807,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "AcVoltages",
                 columns: new[] { "ACName", "Voltage" },
+                columnTypes: new[] { "varchar(255)", "double" },
                 values: new object[,]
                 {
                     { "АБ_Абз.12", 220.0 },
@@ -818,6 +819,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Brands",
                 column: "BrandName",
+                columnType: "varchar(255)",
                 values: new object[]
                 {
                     "Марка-1",
@@ -828,6 +830,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Cities",
                 columns: new[] { "CityName", "Postal_Code" },
+                columnTypes: new[] { "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { "Город-1", "1111-1111" },
@@ -838,6 +841,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Combinations",
                 column: "Combination1",
+                columnType: "varchar(255)",
                 values: new object[]
                 {
                     "Комбинация-1",
@@ -848,6 +852,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Freeds",
                 column: "Free_Name",
+                columnType: "varchar(255)",
                 values: new object[]
                 {
                     "Муфта-1",
@@ -861,6 +866,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Locals",
                 column: "Local_Number",
+                columnType: "int unsigned",
                 values: new object[]
                 {
                     1u,
@@ -871,6 +877,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Manufacturers",
                 column: "ManufacturerName",
+                columnType: "varchar(255)",
                 values: new object[]
                 {
                     "Изготовитель-1",
@@ -881,6 +888,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Materials",
                 column: "Material1",
+                columnType: "varchar(255)",
                 values: new object[]
                 {
                     "Материал-1",
@@ -891,6 +899,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Streets",
                 columns: new[] { "StreetName", "Type" },
+                columnTypes: new[] { "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { "Улица-1", null },
@@ -902,6 +911,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Types",
                 column: "TypeName",
+                columnType: "varchar(255)",
                 values: new object[]
                 {
                     "Тип-1",
@@ -915,6 +925,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Workers",
                 columns: new[] { "WorkerId", "FirstName", "Gender", "Id_number", "LastName", "Login" },
+                columnTypes: new[] { "int unsigned", "varchar(255)", "int", "varchar(255)", "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { 1u, "Имя-1", 1, "1111111111", "Фамилия-1", "Админ-1" },
@@ -927,6 +938,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Kwargs",
                 columns: new[] { "Kwargs_Number", "GuaranteePeriod", "Revision_Date", "Supply_Voltage", "Warranties" },
+                columnTypes: new[] { "int unsigned", "varchar(255)", "datetime(6)", "varchar(255)", "int" },
                 values: new object[,]
                 {
                     { 1u, "Гарантия-1", new DateTime(2005, 3, 4, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(520), "АБ_Абз.12", 20 },
@@ -940,6 +952,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Apartment_buildings",
                 columns: new[] { "ApartmentBuildingId", "Accounting_Period", "Balconies", "Elevators", "Entrance_Floors", "Entrances", "Floors", "House_Number", "Id_City_Name", "Id_Local", "Id_Material", "Id_Street_Name" },
+                columnTypes: new[] { "int unsigned", "varchar(255)", "int", "int", "int", "int", "int", "int unsigned", "varchar(255)", "int unsigned", "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { 1u, "Отчетный период-1", 4, 2, 6, 3, 2, 1u, "Город-1", 1u, "Материал-1", "Улица-1" },
@@ -952,6 +965,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Engines",
                 columns: new[] { "Engine_Number", "Engine_power", "Id_Brand_Name", "Id_Combination", "Id_Freed", "Id_Manufacturer_Name", "Id_type", "Revolutions" },
+                columnTypes: new[] { "int unsigned", "double", "varchar(255)", "varchar(255)", "varchar(255)", "varchar(255)", "varchar(255)", "int" },
                 values: new object[,]
                 {
                     { 1u, 10.5, "Марка-1", "Комбинация-1", "Муфта-1", "Изготовитель-1", "Тип-1", 20 },
@@ -962,6 +976,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Houses",
                 columns: new[] { "HouseId", "Accounting_Period", "Balconies", "Elevators", "Entrance_Floors", "Entrances", "Floors", "House_Number", "Id_City_Name", "Id_Local", "Id_Material", "Id_Street_Name" },
+                columnTypes: new[] { "int unsigned", "varchar(255)", "int", "int", "int", "int", "int", "int unsigned", "varchar(255)", "int unsigned", "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { 1u, "Отчетный период-1", 4, 2, 6, 3, 2, 1u, "Город-1", 1u, "Материал-1", "Улица-1" },
@@ -975,6 +990,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "OperatingModes",
                 columns: new[] { "Date_Entry", "Id_Brand_Name", "Id_Engine_Number", "Id_Manufacturer_Name", "Id_Worker", "DateEnd", "DateStart", "Engine_shutdown_date", "Number_Service_ventilation", "Suppliers" },
+                columnTypes: new[] { "datetime(6)", "varchar(255)", "int unsigned", "varchar(255)", "int unsigned", "datetime(6)", "datetime(6)", "datetime(6)", "int", "int" },
                 values: new object[,]
                 {
                     { new DateTime(2024, 12, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3673), "Марка-1", 1u, "Изготовитель-2", 1u, new DateTime(2024, 10, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(5770), new DateTime(2024, 9, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(5704), new DateTime(2024, 11, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(5728), 1, 4 },
@@ -985,6 +1001,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Rooms",
                 columns: new[] { "ApartmentId", "Accounting_Period", "Balconies", "Elevators", "Entrance", "Entrance_Floors", "Floors", "Id_City_Name", "Id_House", "Id_Local", "Id_Material", "Id_Street_Name" },
+                columnTypes: new[] { "int unsigned", "varchar(255)", "int", "int", "int", "int", "int", "varchar(255)", "int unsigned", "int unsigned", "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { 1u, "Отчетный период-1", 4, 2, 3, 6, 2, "Город-1", 1u, 1u, "Материал-1", "Улица-1" },
@@ -995,6 +1012,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Apartments",
                 columns: new[] { "ApartmentId", "Accounting_Period", "Balconies", "Elevators", "Entrance", "Entrance_Floors", "Floors", "Id_City_Name", "Id_House", "Id_Local", "Id_Material", "Id_Street_Name" },
+                columnTypes: new[] { "int unsigned", "varchar(255)", "int", "int", "int", "int", "int", "varchar(255)", "int unsigned", "int unsigned", "varchar(255)", "varchar(255)" },
                 values: new object[,]
                 {
                     { 1u, "Отчетный период-1", 4, 2, 3, 6, 2, "Город-1", 1u, 1u, "Материал-1", "Улица-1" },
@@ -1007,6 +1025,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "RuleItems",
                 columns: new[] { "Rule_item_Number", "Date_Entry", "Id_Brand_Name", "Id_Engine_Number", "Id_Manufacturer_Name", "Id_Worker", "Maximum_Current_Consumption" },
+                columnTypes: new[] { "int unsigned", "datetime(6)", "varchar(255)", "int unsigned", "varchar(255)", "int unsigned", "double" },
                 values: new object[,]
                 {
                     { 1u, new DateTime(2025, 3, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3698), "Марка-1", 1u, "Изготовитель-2", 1u, 20.0 },
@@ -1019,11 +1038,12 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Schedules",
                 columns: new[] { "Schedule", "Id_Brand_Name", "Id_Engine_Number", "Id_Manufacturer_Name", "Id_Worker", "End_Datetime", "StartDateTime" },
+                columnTypes: new[] { "datetime(6)", "varchar(255)", "int unsigned", "varchar(255)", "int unsigned", "datetime(6)", "datetime(6)" },
                 values: new object[,]
                 {
-                    { new DateTime(1992, 1, 5, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3692), "Марка-1", 1u, "Изготовитель-2", 4u, new DateTime(1992, 3, 11, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6037), new DateTime(1992, 2, 17, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6021) },
-                    { new DateTime(2005, 2, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3714), "Марка-2", 2u, "Изготовитель-1", 5u, new DateTime(2005, 2, 17, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6062), new DateTime(2005, 2, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6056) },
-                    { new DateTime(1994, 7, 28, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3718), "Марка-3", 1u, "Изготовитель-2", 6u, new DateTime(1994, 12, 14, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6074), new DateTime(1994, 12, 5, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6070) }
+                    { new DateTime(1992, 1, 5, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3692), "Марка-1", 1u, "Изготовитель-2", 1u, new DateTime(1992, 3, 11, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6037), new DateTime(1992, 2, 17, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6021) },
+                    { new DateTime(2005, 2, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3714), "Марка-2", 2u, "Изготовитель-1", 2u, new DateTime(2005, 2, 17, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6062), new DateTime(2005, 2, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6056) },
+                    { new DateTime(1994, 7, 28, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3718), "Марка-3", 1u, "Изготовитель-2", 3u, new DateTime(1994, 12, 14, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6074), new DateTime(1994, 12, 5, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6070) }
                 });
 
             // Shifts share the five-column key pattern of Schedules and OperatingModes. Two rows
@@ -1032,6 +1052,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Shifts",
                 columns: new[] { "Shift", "Id_Brand_Name", "Id_Engine_Number", "Id_Manufacturer_Name", "Id_Worker", "End_Datetime", "StartDateTime" },
+                columnTypes: new[] { "datetime(6)", "varchar(255)", "int unsigned", "varchar(255)", "int unsigned", "datetime(6)", "datetime(6)" },
                 values: new object[,]
                 {
                     { new DateTime(2002, 9, 27, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3603), "Марка-1", 1u, "Изготовитель-2", 1u, new DateTime(2004, 7, 12, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6102), new DateTime(2005, 5, 24, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6084) },
@@ -1044,6 +1065,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "Autoygs",
                 columns: new[] { "Id_Brand_Name", "Id_Engine_Number", "Id_Manufacturer_Name", "Cost", "Expires_Date", "Number_ygo", "Receipt_Date", "Weighting", "Working_capacity" },
+                columnTypes: new[] { "varchar(255)", "int unsigned", "varchar(255)", "decimal(10,2)", "datetime(6)", "int unsigned", "datetime(6)", "decimal(10,2)", "decimal(10,2)" },
                 values: new object[,]
                 {
                     { "Марка-1", 1u, "Изготовитель-2", 20.00m, new DateTime(1991, 3, 4, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6157), 20u, new DateTime(1991, 2, 15, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6152), 1.04m, 2000m },
@@ -1056,6 +1078,7 @@ namespace TorroNo.Migrations
             migrationBuilder.InsertData(
                 table: "SystemInstallations",
                 columns: new[] { "Date_Entry", "Id_Brand_Name", "Id_Engine_Number", "Id_Manufacturer_Name", "Id_Worker", "Address_Number", "Id_Kwargs_Number", "Repair_Date", "WarrantyPeriod" },
+                columnTypes: new[] { "datetime(6)", "varchar(255)", "int unsigned", "varchar(255)", "int unsigned", "int", "int unsigned", "datetime(6)", "varchar(255)" },
                 values: new object[,]
                 {
                     { new DateTime(2005, 1, 11, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(3590), "Марка-1", 1u, "Изготовитель-2", 1u, 2, 1u, new DateTime(1991, 8, 21, 0, 0, 0, 0, DateTimeKind.Local).AddTicks(6172), "Гарантийный период-1" },
