@@ -1,13 +1,14 @@
 #!/usr/bin/env bash
 # Installs MariaDB from Debian's packages when it is missing, starts it when it is not running,
-# and creates the user fenmebex (password fenmebex) with the databases fenmebex and fenmebex_test.
+# and creates the user fenmebex (password fenmebex) with the databases fenmebex and fenmebex_test;
+# the user may also create the fenmebex_migration scratch database of the tests.
 set -e
-if ! command -v mariadbd >/dev/null; then
+if [ ! -x /usr/sbin/mariadbd ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y mariadb-server
 fi
 if ! mariadb-admin ping >/dev/null 2>&1; then
-    service mariadb start >/dev/null
+    /etc/init.d/mariadb start >/dev/null
 fi
 mariadb <<'SQL'
 CREATE DATABASE IF NOT EXISTS fenmebex;
