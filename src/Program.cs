@@ -24,6 +24,7 @@ builder.Services.AddScoped<IFamilyService, FamilyService>();
 builder.Services.AddScoped<IHouseService, HouseService>();
 
 // Accepts the tokens that TokenHelper issues
+TokenHelper.Secret = builder.Configuration["JWT:SecurityKey"]!;
 builder.Services.AddAuthentication(JwtBearerDefaults.AuthenticationScheme).AddJwtBearer(options =>
 {
     options.TokenValidationParameters = new TokenValidationParameters

@@ -1,5 +1,6 @@
 using TorroNo.Data;
 using TorroNo.Models;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using System.Collections.Generic;
@@ -7,6 +8,7 @@ using System.Threading.Tasks;
 
 namespace TorroNo.Controllers
 {
+    [Authorize]
     [Route("api/[controller]")]
     [ApiController]
     public class FenmebexUserController : ControllerBase
@@ -63,7 +65,7 @@ namespace TorroNo.Controllers
 
             dbUser.FirstName = user.FirstName;
             dbUser.LastName = user.LastName;
-            dbUser.Balance = user.Balance + amount;
+            dbUser.Balance = dbUser.Balance + amount;
 
  
 

@@ -2,11 +2,13 @@ using TorroNo.Interfaces;
 using TorroNo.Models;
 using TorroNo.Requests;
 using TorroNo.Responses;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using System.Threading.Tasks;
 
 namespace TorroNo.Controllers
 {
+    [Authorize]
     [Route("api/[controller]")]
     [ApiController]
     public class WalletController : BaseApiController

@@ -17,15 +17,15 @@ namespace TorroNo.Helpers
         /// </summary>
         public const string Issuer = ("Fenmebex");
         public const string Audience = ("Fenmebex");
-        public const string Secret = ("REPLACEWITHYOURBASE64SECRETKEYREPLACEWITHYOURBASE64SECRETKEY0000");
+        // The setting JWT:SecurityKey, which Program.cs assigns at start
+        public static string Secret { get; set; } = string.Empty;
 
         // Generate Access token
         public static async Task<string> GenerateAccessToken(int userId)
         {
             // Setup
             var tokenHandler = new JwtSecurityTokenHandler();
-            // Secret must be valid Base64 or this throws FormatException; its 64 characters decode
-            // to a 48-byte HMAC-SHA256 key.
+            // Secret must be valid Base64 or this throws FormatException.
             var key = Convert.FromBase64String(Secret);
 
             //Set the content of the token

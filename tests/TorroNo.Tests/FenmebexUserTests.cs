@@ -32,9 +32,23 @@ namespace TorroNo.Tests
         [Fact]
         public async Task Post_adds_a_user_record()
         {
-            var response = await factory.CreateClient().PostAsJsonAsync("/api/fenmebexuser", new { username = "record-posted", firstName = "P", passwordSalt = "salt" });
+            var client = await factory.SignedInClient("record-poster");
+
+            var response = await client.PostAsJsonAsync("/api/fenmebexuser", new { username = "record-posted", firstName = "P", passwordSalt = "salt" });
 
             Assert.Contains((await response.Content.ReadFromJsonAsync<JsonElement>()).EnumerateArray(), u => u.GetProperty("username").GetString() == "record-posted");
+        }
+
+        [Fact]
+        public async Task User_records_are_refused_to_anonymous_callers()
+        {
+            var client = factory.CreateClient();
+            var body = new { userId = 1, firstName = "X", balance = 100, passwordSalt = "salt" };
+
+            Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync("/api/fenmebexuser")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await client.PostAsJsonAsync("/api/fenmebexuser", body)).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await client.PutAsJsonAsync("/api/fenmebexuser/50", body)).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await client.DeleteAsync("/api/fenmebexuser/1")).StatusCode);
         }
 
         [Fact]
@@ -51,14 +65,14 @@ namespace TorroNo.Tests
         }
 
         [Fact]
-        public async Task Put_with_an_amount_sets_the_balance_from_the_sent_one()
+        public async Task Put_with_an_amount_adds_it_to_the_stored_balance_not_the_sent_one()
         {
             var client = await factory.SignedInClient("record-balance");
             var userId = (await client.GetFromJsonAsync<JsonElement>("/api/fenmebexuser/record-balance")).GetProperty("userId").GetInt32();
 
             await client.PutAsJsonAsync("/api/fenmebexuser/50", new { userId, firstName = "B", balance = 100, passwordSalt = "salt" });
 
-            Assert.Equal(150, (await client.GetFromJsonAsync<JsonElement>("/api/fenmebexuser/record-balance")).GetProperty("balance").GetDouble());
+            Assert.Equal(5050, (await client.GetFromJsonAsync<JsonElement>("/api/fenmebexuser/record-balance")).GetProperty("balance").GetDouble());
         }
 
         [Fact]
