@@ -12,5 +12,7 @@ namespace TorroNo.Models
         public string? CommunityUsername {get; set; }
 
         public string? CommunityPassword {get; set; }
+
+        public string? CommunityPasswordSalt {get; set; }
     }
 }

@@ -1,4 +1,5 @@
 using TorroNo.Data;
+using TorroNo.Helpers;
 using TorroNo.Interfaces;
 using TorroNo.Models;
 using TorroNo.Requests;
@@ -36,12 +37,13 @@ namespace TorroNo.Services
             accessTokenClaims.Add(new(ClaimTypes.Name, request.Username!));
 
             string accessToken = GenerateAccessToken(accessTokenClaims);
-            string refreshToken = await GenerateRefreshTokenAsync(request.Username!);
+            string refreshToken = await GenerateRefreshTokenAsync(user);
 
 
 
             return new TokenResponse
             {
+                Success = true,
                 AccessToken = accessToken,
                 RefreshToken = refreshToken
             };
@@ -55,13 +57,7 @@ namespace TorroNo.Services
             }
 
             byte[] salt = Convert.FromBase64String(user.PasswordSalt);
-            byte[] passwordBytes = Encoding.UTF8.GetBytes(password);
-            byte[] saltAndPassword = new byte[salt.Length + passwordBytes.Length];
-            Buffer.BlockCopy(salt, 0, saltAndPassword, 0, salt.Length);
-            Buffer.BlockCopy(passwordBytes, 0, saltAndPassword, salt.Length, passwordBytes.Length);
-
-            using var sha256 = SHA256.Create();
-            byte[] computedHash = sha256.ComputeHash(saltAndPassword);
+            byte[] computedHash = Convert.FromBase64String(PasswordHelper.HashUsingPbkdf2(password, salt));
             byte[] storedHash = Convert.FromBase64String(user.Password);
 
             return CryptographicOperations.FixedTimeEquals(computedHash, storedHash);
@@ -96,33 +92,35 @@ namespace TorroNo.Services
             return tokenString;
         }
 
-        private async Task<string> GenerateRefreshTokenAsync(string username)
+        // Only a hash of the token over the user's salt is stored, as SignUpService validates it
+        private async Task<string> GenerateRefreshTokenAsync(FenmebexUser user)
         {
-            byte[] salt = new byte[128 / 8];
+            byte[] token = new byte[128 / 8];
             using (var rng = RandomNumberGenerator.Create())
             {
-                rng.GetBytes(salt);
+                rng.GetBytes(token);
             }
 
-            string refreshTokenValue = Convert.ToBase64String(salt);
+            string refreshTokenValue = Convert.ToBase64String(token);
 
-            byte[] usernameBytes = Encoding.UTF8.GetBytes(username);
+            byte[] salt = Convert.FromBase64String(user.PasswordSalt);
+            byte[] tokenBytes = Encoding.UTF8.GetBytes(refreshTokenValue);
 
-            var saltAndUsername = new byte[salt.Length + usernameBytes.Length];
-            Buffer.BlockCopy(salt, 0, saltAndUsername, 0, salt.Length);
-            Buffer.BlockCopy(usernameBytes, 0, saltAndUsername, salt.Length, usernameBytes.Length);
+            var saltAndToken = new byte[salt.Length + tokenBytes.Length];
+            Buffer.BlockCopy(salt, 0, saltAndToken, 0, salt.Length);
+            Buffer.BlockCopy(tokenBytes, 0, saltAndToken, salt.Length, tokenBytes.Length);
 
             using (var sha256 = SHA256.Create())
             {
                 
-                byte[] hashedBytes = sha256.ComputeHash(saltAndUsername);
+                byte[] hashedBytes = sha256.ComputeHash(saltAndToken);
                 string refreshTokenHash = Convert.ToBase64String(hashedBytes);
 
                 var refreshToken = new RefreshToken
                 {
-                    
+                    userId = user.userId,
                     TokenHash = refreshTokenHash,
-                    TokenSalt = Convert.ToBase64String(salt)
+                    TokenSalt = user.PasswordSalt
                 };
 
                 await dataContext.RefreshTokens.AddAsync(refreshToken);

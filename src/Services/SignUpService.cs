@@ -1,4 +1,5 @@
 using TorroNo.Data;
+using TorroNo.Helpers;
 using TorroNo.Interfaces;
 using TorroNo.Models;
 using TorroNo.Requests;
@@ -29,6 +30,7 @@ namespace TorroNo.Services {
 
             // Family
             int FamilyId = 0;
+            UserFamily? UserFamily = null;
             if(request.Family == true)
             {
                 if(request.NewFam == false)
@@ -48,12 +50,11 @@ namespace TorroNo.Services {
                     await dataContext.Family.AddAsync(Family);
                     await dataContext.SaveChangesAsync();
                     FamilyId = Family.FamilyId;
-                    UserFamily UserFamily = new ()
+                    UserFamily = new ()
                     {
                         FamilyId = Family.FamilyId,
                         Member1 = request.Member1,
-                        Member2 = request.Member2,
-                        userId = request.HouseId
+                        Member2 = request.Member2
                     };
                     await dataContext.UserFamily.AddAsync(UserFamily);
                     await dataContext.SaveChangesAsync();
@@ -100,11 +101,13 @@ namespace TorroNo.Services {
                 }
                 else if(request.NewCom == true)
                 {
+                    var communitySalt = CreateSalt();
                     Community Community = new ()
                     {
                         CommunityName = request.CommunityName,
                         CommunityUsername = request.CommunityUsername,
-                        CommunityPassword = request.CommunityPassword
+                        CommunityPassword = request.CommunityPassword == null ? null : HashPassword(request.CommunityPassword, communitySalt),
+                        CommunityPasswordSalt = Convert.ToBase64String(communitySalt)
                     };
                     await dataContext.Community.AddAsync(Community);
                     await dataContext.SaveChangesAsync();
@@ -121,6 +124,7 @@ namespace TorroNo.Services {
                 Username = request.Username,
                 Password = hashedpassword,
                 CommunityId = CommunityId,
+                FamilyId = FamilyId,
                 DateofBirth = request.DateofBirth,
                 FirstName = request.FirstName,
                 InFamily = request.InFamily,
@@ -140,6 +144,10 @@ namespace TorroNo.Services {
             await dataContext.SaveChangesAsync();
 
             int userId = fenmebexUser.userId;
+            if (UserFamily != null)
+            {
+                UserFamily.userId = userId;
+            }
 
             Dashboard dash = new()
             {
@@ -162,7 +170,8 @@ namespace TorroNo.Services {
                 AppliancesCons = 0,
                 EducationCreds = 0,
                 TrainingCreds = 0,
-                Balance = 0
+                Balance = 0,
+                Month = "February"
             };
             await dataContext.Wallet.AddAsync(wallet);
 
@@ -185,18 +194,20 @@ namespace TorroNo.Services {
 
             var salt = Convert.FromBase64String(user.PasswordSalt);
 
-            var saltAndUsername = new byte[salt.Length + Encoding.UTF8.GetBytes(user.Username).Length];
+            var tokenBytes = Encoding.UTF8.GetBytes(refreshToken ?? string.Empty);
 
-            Buffer.BlockCopy(salt, 0, saltAndUsername, 0, salt.Length);
+            var saltAndToken = new byte[salt.Length + tokenBytes.Length];
 
-            Buffer.BlockCopy(Encoding.UTF8.GetBytes(user.Username), 0, saltAndUsername, salt.Length, Encoding.UTF8.GetBytes(user.Username).Length);
+            Buffer.BlockCopy(salt, 0, saltAndToken, 0, salt.Length);
+
+            Buffer.BlockCopy(tokenBytes, 0, saltAndToken, salt.Length, tokenBytes.Length);
 
             string refreshTokenHash;
 
             using (var sha256 = SHA256.Create())
             
             {
-                byte[] hashedBytes = sha256.ComputeHash(saltAndUsername);
+                byte[] hashedBytes = sha256.ComputeHash(saltAndToken);
             
                 refreshTokenHash = Convert.ToBase64String(hashedBytes);
             }
@@ -249,7 +260,7 @@ namespace TorroNo.Services {
         }
 
         private byte[] CreateSalt() {
-            var rng = RandomNumberGenerator.Create();
+            using var rng = RandomNumberGenerator.Create();
             var salt = new byte[128 / 8];
 
             rng.GetBytes(salt);
@@ -258,19 +269,7 @@ namespace TorroNo.Services {
         }
 
         private string HashPassword(string password, byte[] salt) {
-            using (var sha256 = SHA256.Create())
-            {
-                var passwordBytes = Encoding.UTF8.GetBytes(password);
-
-                var hashedWithSaltBytes = new byte[salt.Length + passwordBytes.Length];
-
-                Buffer.BlockCopy(salt, 0, hashedWithSaltBytes, 0, salt.Length);
-                Buffer.BlockCopy(passwordBytes, 0, hashedWithSaltBytes, salt.Length, passwordBytes.Length);
-
-                var hashedPassword = sha256.ComputeHash(hashedWithSaltBytes);
-
-                return Convert.ToBase64String(hashedPassword);
-            }
+            return PasswordHelper.HashUsingPbkdf2(password, salt);
         }
 
 

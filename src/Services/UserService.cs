@@ -210,11 +210,13 @@ namespace TorroNo.Services
                 var newCom = signupRequest.NewCom;
                 if(newCom == true)
                 {
-                    //Create new Community
+                    //Create new Community, its password hashed like the user's
+                    var communitySalt = PasswordHelper.GetSecureSalt();
                     Community community = new Community
                     {
                         CommunityName = signupRequest.CommunityName,
-                        CommunityPassword = signupRequest.CommunityPassword,
+                        CommunityPassword = signupRequest.CommunityPassword == null ? null : PasswordHelper.HashUsingPbkdf2(signupRequest.CommunityPassword, communitySalt),
+                        CommunityPasswordSalt = Convert.ToBase64String(communitySalt),
                         CommunityUsername = signupRequest.CommunityUsername
                     };
                     await dataContext.Community.AddAsync(community);

@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
+using TorroNo.Helpers;
 
 namespace TorroNo.Tests
 {
@@ -20,7 +21,7 @@ namespace TorroNo.Tests
             var body = ApiFactory.SignUpBody("reg-new");
             body["family"] = true; body["newFam"] = true; body["familyName"] = "Fam"; body["member1"] = "Kid";
             body["house"] = true; body["newHouse"] = true; body["houseName"] = "Home";
-            body["community"] = true; body["newCom"] = true; body["communityName"] = "Com";
+            body["community"] = true; body["newCom"] = true; body["communityName"] = "Com"; body["communityPassword"] = "compw";
 
             var response = await factory.CreateClient().PostAsJsonAsync("/api/auth/register", body);
 
@@ -31,7 +32,9 @@ namespace TorroNo.Tests
                 Assert.Equal("Fam", dataContext.Family.Single(f => f.FamilyId == user.FamilyId).FamilyName);
                 Assert.Equal("Kid", dataContext.UserFamily.Single(f => f.userId == user.userId && f.FamilyId == user.FamilyId).Member1);
                 Assert.Equal("Home", dataContext.House.Single(h => h.HouseId == user.HouseId).HouseName);
-                Assert.Equal("Com", dataContext.Community.Single(c => c.CommunityId == user.CommunityId).CommunityName);
+                var community = dataContext.Community.Single(c => c.CommunityId == user.CommunityId);
+                Assert.Equal("Com", community.CommunityName);
+                Assert.Equal(PasswordHelper.HashUsingPbkdf2("compw", Convert.FromBase64String(community.CommunityPasswordSalt!)), community.CommunityPassword);
                 Assert.Equal(1000, dataContext.Dashboard.Single(d => d.userId == user.userId).CarbonBalance);
                 Assert.Equal(5000, dataContext.Wallet.Single(w => w.userId == user.userId).Balance);
                 Assert.Equal(dataContext.Training.Count(), dataContext.UserTraining.Count(t => t.userId == user.userId));

@@ -35,6 +35,7 @@ namespace TorroNo.Tests
 
             Assert.Contains("list-a-" + path, names);
             Assert.Contains("list-b-" + path, names);
+            Assert.DoesNotContain(list.EnumerateArray(), o => o.TryGetProperty("communityPassword", out _));
         }
 
         [Fact]
