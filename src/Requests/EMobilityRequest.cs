@@ -6,7 +6,7 @@ namespace TorroNo.Requests
     {
         public int EMobilityId {get; set;}
 
-        public int EMobilityName {get; set;}
+        public string? EMobilityName {get; set;}
 
         public int RentPrice {get; set;}
 

@@ -19,7 +19,7 @@ namespace TorroNo.Services
         }
         public async Task<GetDashboardResponse> GetDashboard(int userId)
         {
-            Dashboard? dash = await dataContext.Dashboard.Where(d => d.userId == userId).FirstAsync();
+            Dashboard? dash = await dataContext.Dashboard.Where(d => d.userId == userId).FirstOrDefaultAsync();
             if(dash == null)
             {
                 return new GetDashboardResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
@@ -36,7 +36,7 @@ namespace TorroNo.Services
                 return new PutDashboardResponse { Success = false, Error = "User not found", ErrorCode = "T03" };
             }
 
-            Dashboard? dash = await dataContext.Dashboard.Where(d => d.userId == userId).FirstAsync();
+            Dashboard? dash = await dataContext.Dashboard.Where(d => d.userId == userId).FirstOrDefaultAsync();
             if(dash == null)
             {
                 return new PutDashboardResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };

@@ -66,6 +66,26 @@ namespace TorroNo.Services
                 };
             }
 
+            if (userE.Rent)
+            {
+                return new PutResponse
+                {
+                    Success = false,
+                    Error = "User has already rented the emobility",
+                    ErrorCode = "T05"
+                };
+            }
+
+            if (user.Balance < userE.RentPrice)
+            {
+                return new PutResponse
+                {
+                    Success = false,
+                    Error = "Insufficient balance",
+                    ErrorCode = "T14"
+                };
+            }
+
             Wallet walletAttr = await dataContext.Wallet.Where(u => u.userId == userId).FirstAsync();
 
             userE.Rent = true;

@@ -66,6 +66,16 @@ namespace TorroNo.Services
                 };
             }
 
+            if (userE.Completed)
+            {
+                return new PutResponse
+                {
+                    Success = false,
+                    Error = "User has already completed the education",
+                    ErrorCode = "T05"
+                };
+            }
+
             Wallet walletAttr = await dataContext.Wallet.Where(u => u.userId == userId).FirstAsync();
 
             userE.Completed = true;

@@ -66,6 +66,16 @@ namespace TorroNo.Services
                 };
             }
 
+            if (userT.Completed)
+            {
+                return new PutResponse
+                {
+                    Success = false,
+                    Error = "User has already completed the training",
+                    ErrorCode = "T05"
+                };
+            }
+
             Wallet walletAttr = await dataContext.Wallet.Where(u => u.userId == userId).FirstAsync();
 
             userT.Completed = true;

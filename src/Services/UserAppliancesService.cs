@@ -64,6 +64,26 @@ namespace TorroNo.Services
                     ErrorCode = "T04"
                 };
             }
+
+            if (userE.bought)
+            {
+                return new PutResponse
+                {
+                    Success = false,
+                    Error = "User has already bought the appliance",
+                    ErrorCode = "T05"
+                };
+            }
+
+            if (user.Balance < userE.Price)
+            {
+                return new PutResponse
+                {
+                    Success = false,
+                    Error = "Insufficient balance",
+                    ErrorCode = "T14"
+                };
+            }
             Wallet walletAttr = await dataContext.Wallet.Where(u => u.userId == userId).FirstAsync();
             userE.bought = true;
             user.Balance = user.Balance - userE.Price;
@@ -93,6 +113,17 @@ namespace TorroNo.Services
                     ErrorCode = "T04"
                 };
             }
+
+            if (user.Balance < userAppliance.Price)
+            {
+                return new PostUserAppliancesResponse
+                {
+                    Success = false,
+                    Error = "Insufficient balance",
+                    ErrorCode = "T14"
+                };
+            }
+
             Wallet walletAttr = await dataContext.Wallet.Where(u => u.userId == userAppliance.userId).FirstAsync();
             user.Balance = user.Balance - userAppliance.Price;
             walletAttr.Balance = user.Balance;

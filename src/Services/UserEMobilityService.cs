@@ -28,7 +28,7 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "EMobility not found", ErrorCode = "T04" };
             }
 
-            Dashboard? dashAttr = await dataContext.Dashboard.Where(d => d.userId == userId).FirstAsync();   
+            Dashboard? dashAttr = await dataContext.Dashboard.Where(d => d.userId == userId).FirstOrDefaultAsync();   
             if (dashAttr == null) {
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }

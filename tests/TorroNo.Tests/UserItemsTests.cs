@@ -33,24 +33,67 @@ namespace TorroNo.Tests
             Assert.Equal("Wrong input in category", (await unknown.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("error").GetString());
         }
 
+        [Fact]
+        public async Task Dashboard_of_a_user_without_one_is_refused()
+        {
+            var client = await factory.SignedInClient("dash-none");
+            factory.WithDataContext(dataContext =>
+            {
+                dataContext.Dashboard.RemoveRange(dataContext.Dashboard.Where(d => d.Username == "dash-none"));
+                dataContext.SaveChanges();
+            });
+
+            var get = await client.GetAsync("/api/dashboard");
+            var put = await client.PutAsync("/api/dashboard/Energy", null);
+
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, get.StatusCode);
+            Assert.Equal("T05", (await get.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errorCode").GetString());
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, put.StatusCode);
+            Assert.Equal("User has no dashboard", (await put.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("error").GetString());
+        }
+
         [Theory]
         [InlineData("training", "userTraining", "completed")]
         [InlineData("education", "userEducation", "completed")]
         [InlineData("emobility", "userEMobility", "rent")]
         [InlineData("userappliances", "userAppliance", "bought")]
-        public async Task Items_are_listed_and_taken_and_an_id_the_user_lacks_is_refused(string path, string item, string flag)
+        public async Task Items_are_listed_and_taken_once_and_an_id_the_user_lacks_is_refused(string path, string item, string flag)
         {
             var client = await factory.SignedInClient("items-" + path);
 
             var list = await client.GetFromJsonAsync<JsonElement>("/api/" + path);
             var firstId = list[0].EnumerateObject().First(p => p.Name.EndsWith("Id") && p.Name != "userId").Value.GetInt32();
             var taken = await client.PutAsync("/api/" + path + "/" + firstId, null);
+            var again = await client.PutAsync("/api/" + path + "/" + firstId, null);
             var lacking = await client.PutAsync("/api/" + path + "/99999", null);
 
             Assert.False(list[0].GetProperty(flag).GetBoolean());
             Assert.Equal(HttpStatusCode.OK, taken.StatusCode);
             Assert.True((await taken.Content.ReadFromJsonAsync<JsonElement>()).GetProperty(item).GetProperty(flag).GetBoolean());
+            Assert.Equal(HttpStatusCode.UnprocessableEntity, again.StatusCode);
+            Assert.Equal("T05", (await again.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errorCode").GetString());
             Assert.Equal(HttpStatusCode.UnprocessableEntity, lacking.StatusCode);
+        }
+
+        [Fact]
+        public async Task Purchases_and_rents_beyond_the_balance_are_refused()
+        {
+            var client = await factory.SignedInClient("short");
+            factory.WithDataContext(dataContext =>
+            {
+                dataContext.FenmebexUsers.Single(u => u.Username == "short").Balance = 6;
+                dataContext.SaveChanges();
+            });
+
+            var bought = await client.PutAsync("/api/userappliances/" + CatalogId("appliance", 300), null);
+            var posted = await client.PostAsJsonAsync("/api/userappliances", new { applianceId = CatalogId("appliance", 900), name = "Oven", price = 900 });
+            var rented = await client.PutAsync("/api/emobility/" + CatalogId("emobility", 8), null);
+            var wallet = await client.GetFromJsonAsync<JsonElement>("/api/wallet");
+
+            Assert.Equal("T14", (await bought.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errorCode").GetString());
+            Assert.Equal("T14", (await posted.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errorCode").GetString());
+            Assert.Equal("T14", (await rented.Content.ReadFromJsonAsync<JsonElement>()).GetProperty("errorCode").GetString());
+            Assert.Equal(0, wallet.GetProperty("appliancesCons").GetInt32() + wallet.GetProperty("eMobCons").GetInt32());
         }
 
         [Fact]
@@ -82,6 +125,7 @@ namespace TorroNo.Tests
             Assert.Equal(8, wallet.GetProperty("eMobCons").GetInt32());
             Assert.Equal(450, wallet.GetProperty("appliancesCons").GetInt32());
             Assert.Equal(5000, otherWallet.GetProperty("balance").GetDouble());
+            Assert.Equal(HttpStatusCode.Unauthorized, (await factory.CreateClient().GetAsync("/api/wallet")).StatusCode);
         }
 
         private int CatalogId(string catalog, int value)
