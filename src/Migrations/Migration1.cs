@@ -18,8 +18,8 @@ namespace TorroNo.Migrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            // AcVoltages is keyed by the pair (ACName, Voltage). The same name may appear with
-            // several voltages, and a duplicate pair is rejected.
+            // AcVoltages is keyed by ACName, which Kwargs.Supply_Voltage references, so a name
+            // appears with one voltage only.
             migrationBuilder.CreateTable(
                 name: "AcVoltages",
                 columns: table => new
@@ -30,8 +30,7 @@ namespace TorroNo.Migrations
                 },
                 constraints: table =>
                 {
-                    // Composite key: a row is unique only by the name and the voltage together.
-                    table.PrimaryKey("PK_AcVoltages", x => new { x.ACName, x.Voltage });
+                    table.PrimaryKey("PK_AcVoltages", x => x.ACName);
                 })
                 .Annotation("MySql:CharSet", "utf8mb4");
 
