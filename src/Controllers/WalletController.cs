@@ -34,7 +34,7 @@ namespace TorroNo.Controllers
 
             var o = getWalletResponse.Wallet;
 
-            var walletResponse = new WalletResponsecs {
+            var walletResponse = new WalletResponse {
                 userId = UserID,
                 EnergyCons = o.EnergyCons,
                 InternetCons = o.InternetCons,

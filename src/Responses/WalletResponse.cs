@@ -2,7 +2,7 @@ using TorroNo.Data;
 
 namespace TorroNo.Responses
 {
-    public class WalletResponsecs
+    public class WalletResponse
     {
         public int userId { get; set; }
 
