@@ -43,10 +43,10 @@ namespace TorroNo.Controllers
         }
 
 
-        [HttpPut("{educaionId}")]
-        public async Task<IActionResult> Put(int educaionId)
+        [HttpPut("{educationId}")]
+        public async Task<IActionResult> Put(int educationId)
         {
-            var putEducationResponse = await educationService.PutEducation(UserID, educaionId);
+            var putEducationResponse = await educationService.PutEducation(UserID, educationId);
 
             if (!putEducationResponse.Success)
                 return UnprocessableEntity(putEducationResponse);

@@ -33,10 +33,10 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }
 
-            List<UserEMobility> useedAttr = await dataContext.UserEMobility.Where(u => u.userId == userId).ToListAsync();
+            List<UserEMobility> usedAttr = await dataContext.UserEMobility.Where(u => u.userId == userId).ToListAsync();
 
-            if (useedAttr != null) {
-                foreach (UserEMobility attr in useedAttr) {
+            if (usedAttr != null) {
+                foreach (UserEMobility attr in usedAttr) {
                     if (attr.EMobilityId == request.EMobilityId) {
                         return new PostResponse { Success = false, Error = "UserEMobility already exists for this user", ErrorCode = "T56" };
                     }

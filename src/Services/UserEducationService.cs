@@ -33,10 +33,10 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }
 
-            List<UserEducation> useedAttr = await dataContext.UserEducation.Where(u => u.userId == userId).ToListAsync();
+            List<UserEducation> usedAttr = await dataContext.UserEducation.Where(u => u.userId == userId).ToListAsync();
 
-            if (useedAttr != null) {
-                foreach (UserEducation attr in useedAttr) {
+            if (usedAttr != null) {
+                foreach (UserEducation attr in usedAttr) {
                     if (attr.EducationId == request.EducationId) {
                         return new PostResponse { Success = false, Error = "UserEducation already exists for this user", ErrorCode = "T56" };
                     }

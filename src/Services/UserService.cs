@@ -301,12 +301,12 @@ namespace TorroNo.Services
                     };
                     await dataContext.UserEMobility.AddAsync(usermob);
                 }
-                //Appliences
-                var appliences = await dataContext.Appliances.ToListAsync();
+                //Appliances
+                var appliances = await dataContext.Appliances.ToListAsync();
 
-                foreach(var appliance in appliences)
+                foreach(var appliance in appliances)
                 {
-                    UserAppliance useraplie = new UserAppliance
+                    UserAppliance userappliance = new UserAppliance
                     {
                         userId = newuser.userId,
                         ApplianceId = appliance.ApplianceId,
@@ -314,7 +314,7 @@ namespace TorroNo.Services
                         Price = appliance.Price,
                         bought = false
                     };
-                    await dataContext.UserAppliance.AddAsync(useraplie);
+                    await dataContext.UserAppliance.AddAsync(userappliance);
                 }
 
 

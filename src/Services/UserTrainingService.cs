@@ -33,10 +33,10 @@ namespace TorroNo.Services
                 return new PostResponse { Success = false, Error = "User has no dashboard", ErrorCode = "T05" };
             }
 
-            List<UserTraining> useedAttr = await dataContext.UserTraining.Where(u => u.userId == userId).ToListAsync();
+            List<UserTraining> usedAttr = await dataContext.UserTraining.Where(u => u.userId == userId).ToListAsync();
 
-            if (useedAttr != null) {
-                foreach (UserTraining attr in useedAttr) {
+            if (usedAttr != null) {
+                foreach (UserTraining attr in usedAttr) {
                     if (attr.TrainingId == request.TrainingId) {
                         return new PostResponse { Success = false, Error = "UserTraining already exists for this user", ErrorCode = "T56" };
                     }
