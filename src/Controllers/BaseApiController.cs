@@ -9,7 +9,7 @@ namespace TorroNo.Controllers
         /// <summary>
         /// Returns the current user id from the claim data
         /// </summary>
-        protected int UserID => int.Parse(FindClaim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier"));
+        protected int UserID => int.Parse(FindClaim(System.Security.Claims.ClaimTypes.NameIdentifier));
 
         private string FindClaim(string claimName)
         {

@@ -34,7 +34,7 @@ namespace TorroNo.Controllers
             return Ok(dbUser);
         }
 
-        [Microsoft.AspNetCore.Mvc.HttpPost]
+        [HttpPost]
         public async Task<ActionResult<List<FenmebexUser>>> CreateFenmebexUser(FenmebexUser user)
         {
             _context.FenmebexUsers.Add(user);
@@ -42,7 +42,7 @@ namespace TorroNo.Controllers
             return Ok(await _context.FenmebexUsers.ToListAsync());
         }
 
-        [Microsoft.AspNetCore.Mvc.HttpPut]
+        [HttpPut]
         public async Task<ActionResult<List<FenmebexUser>>> UpdateFenmebexUser(FenmebexUser user)
         {
             var dbUser = await _context.FenmebexUsers.FindAsync(user.userId);
@@ -56,7 +56,7 @@ namespace TorroNo.Controllers
             return Ok(await _context.FenmebexUsers.ToListAsync());
         }
 
-        [Microsoft.AspNetCore.Mvc.HttpPut("{amount}")]
+        [HttpPut("{amount}")]
         public async Task<ActionResult<List<FenmebexUser>>> UpdateFenmebexUser(FenmebexUser user, int amount)
         {
             var dbUser = await _context.FenmebexUsers.FindAsync(user.userId);
@@ -74,7 +74,7 @@ namespace TorroNo.Controllers
         }
 
 
-        [Microsoft.AspNetCore.Mvc.HttpDelete("{id}")]
+        [HttpDelete("{id}")]
         public async Task<ActionResult<List<FenmebexUser>>> DeleteFenmebexUser(int id)
         {
             var dbUser = await _context.FenmebexUsers.FindAsync(id);
