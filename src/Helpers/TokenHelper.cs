@@ -15,8 +15,8 @@ namespace TorroNo.Helpers
         /// Issuer and Audience are written into every token, so a validator expecting other values
         /// rejects them.
         /// </summary>
-        public const string Issuer = ("Fenmebex");
-        public const string Audience = ("Fenmebex");
+        public const string Issuer = "Fenmebex";
+        public const string Audience = "Fenmebex";
         // The setting JWT:SecurityKey, which Program.cs assigns at start
         public static string Secret { get; set; } = string.Empty;
 
@@ -43,7 +43,7 @@ namespace TorroNo.Helpers
                 Subject = claimsIdentity,
                 Issuer = Issuer,
                 Audience = Audience,
-                Expires = (DateTime.Now.AddMinutes(15)),
+                Expires = DateTime.Now.AddMinutes(15),
                 SigningCredentials = signingCredentials
             };
             //Generate token, asyncronously
@@ -57,15 +57,11 @@ namespace TorroNo.Helpers
         {
             // 32 random bytes encode to a 44-character Base64 string ending in one '=' pad.
             var secureRandomBytes = new byte[32];
-            string refreshToken;
             using (var randomNumberGenerator = RandomNumberGenerator.Create())
             {
                 //Retrieve bytes from source, asyncronously
                 await Task.Run(() => randomNumberGenerator.GetBytes(secureRandomBytes));
-                //Assign to string
-                refreshToken = Convert.ToBase64String(secureRandomBytes);
-
-                return refreshToken;
+                return Convert.ToBase64String(secureRandomBytes);
             }
         }
     }

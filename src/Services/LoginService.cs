@@ -65,9 +65,6 @@ namespace TorroNo.Services
 
         private string GenerateAccessToken(IEnumerable<Claim> claims)
         {
-            JwtSecurityToken tokenOptions;
-            string tokenString;
-
             var secretkey = configuration["JWT:SecurityKey"];
 
             if (string.IsNullOrEmpty(secretkey))
@@ -78,7 +75,7 @@ namespace TorroNo.Services
             var securitykey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(secretkey));
             var credentials = new SigningCredentials(securitykey, SecurityAlgorithms.HmacSha256);
 
-            tokenOptions = new JwtSecurityToken(
+            var tokenOptions = new JwtSecurityToken(
                 issuer: configuration["JWT:Issuer"],
                 audience: configuration["JWT:Audience"],
                 claims: claims,
@@ -87,9 +84,7 @@ namespace TorroNo.Services
                 signingCredentials: credentials
             );
 
-            tokenString = new JwtSecurityTokenHandler().WriteToken(tokenOptions);
-
-            return tokenString;
+            return new JwtSecurityTokenHandler().WriteToken(tokenOptions);
         }
 
         // Only a hash of the token over the user's salt is stored, as SignUpService validates it

@@ -43,14 +43,10 @@ namespace TorroNo.Services
                 }
             }
 
-            string eMobilityName = eMobilityAttr.EMobilityName;
-            int rentPrice = eMobilityAttr.RentPrice;
-
-
             var userEMobility = new UserEMobility {
                 userId = userId, 
-                EMobilityName = eMobilityName,
-                RentPrice = rentPrice,
+                EMobilityName = eMobilityAttr.EMobilityName,
+                RentPrice = eMobilityAttr.RentPrice,
                 Rent = request.Rent,
                 EMobilityId = request.EMobilityId
             };

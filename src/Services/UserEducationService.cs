@@ -43,13 +43,10 @@ namespace TorroNo.Services
                 }
             }
 
-            string educationName = educationAttr.EducationName;
-            int educationCredits = educationAttr.EducationCredits;
-
             var userEducation = new UserEducation {
                 userId = userId, 
-                EducationName = educationName,
-                EducationCredits = educationCredits,
+                EducationName = educationAttr.EducationName,
+                EducationCredits = educationAttr.EducationCredits,
                 EducationId = request.EducationId
             };
 

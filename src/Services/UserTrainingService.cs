@@ -43,13 +43,10 @@ namespace TorroNo.Services
                 }
             }
 
-            string trainingName = trainingAttr.TrainingName;
-            int trainingCredits = trainingAttr.TrainingCredits;
-
             var userTraining = new UserTraining {
                 userId = userId, 
-                TrainingName = trainingName,
-                TrainingCredits = trainingCredits,
+                TrainingName = trainingAttr.TrainingName,
+                TrainingCredits = trainingAttr.TrainingCredits,
                 TrainingId = request.TrainingId
             };
 
